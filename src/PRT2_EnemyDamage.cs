@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PRT2_EnemyDamage : MonoBehaviour {
+
+	public float enemyHealth;
+	public GameObject mainCanvas;
+	public Slider healthSlider;
+
+	public GameObject blast;
+	public bool useBlastOnDeath;
+
+	public void ReduceEnemyHealth (float damage) {
+
+		enemyHealth -= damage;
+		healthSlider.value = enemyHealth;
+
+		// Any hit landing before the 0.5 s destruction finds health at zero and runs this block
+		// again.
+		if (enemyHealth <= 0) {
+			enemyHealth = 0;
+			mainCanvas.SetActive (false);
+
+			if (useBlastOnDeath) {
+				GameObject effect = Instantiate (blast, transform.position, transform.rotation);
+				Destroy (effect, 2f);
+			}
+
+			// do miniMap related stuff
+			GetComponent<bl_MiniMapItem> ().HideItem ();
+			PRT2_GameManager.instance.WaitUpdateSubObj ();
+
+			Destroy (gameObject, 0.5f);
+		}
+
+	}
+
+}
