@@ -42,9 +42,9 @@ public class USPRS_BulletScript : MonoBehaviour {
         //damage enemy and reduce health
         if (other.CompareTag("Enemy"))
         {
-            // Each tag requires a component: Enemy needs USPRS_EnemyFireGroundedRobot, EnemyCar
+            // Each tag requires a component: Enemy needs USPRS_EnemyFireGrounded, EnemyCar
             // needs USPRS_EnemyDamage, and EnemyTank needs USPRS_EnemyHeliShooter.
-            other.GetComponent<USPRS_EnemyFireGroundedRobot>().ReduceEnemyHealth(damage);
+            other.GetComponent<USPRS_EnemyFireGrounded>().ReduceEnemyHealth(damage);
         }
         //damage enemy and reduce health
         else if (other.CompareTag("EnemyCar"))

@@ -20,6 +20,6 @@ public class USPRS_DestroyRingsChallenge : MonoBehaviour {
 
     void Call()
     {
-
+        USPRS_GameManager.instance.CheckDelayUpdate();
     }
 }

@@ -25,7 +25,7 @@ public class USPRS_MissileMover : MonoBehaviour
      
             #region Reduce Enemy Tank Health
             // Each tag requires a component: EnemyTank needs USPRS_EnemyHeliShooter, EnemyCar
-            // needs USPRS_EnemyDamage, and Enemy needs USPRS_EnemyFireGroundedRobot.
+            // needs USPRS_EnemyDamage, and Enemy needs USPRS_EnemyFireGrounded.
             if (other.transform.CompareTag("EnemyTank"))
             {
                 other.transform.GetComponent<USPRS_EnemyHeliShooter>().ReduceEnemyHeliHealth(damage);
@@ -44,7 +44,7 @@ public class USPRS_MissileMover : MonoBehaviour
             #region Reduce Enemy Health
             else if (other.transform.CompareTag("Enemy"))
             {
-                other.transform.GetComponent<USPRS_EnemyFireGroundedRobot>().ReduceEnemyHealth(damage);
+                other.transform.GetComponent<USPRS_EnemyFireGrounded>().ReduceEnemyHealth(damage);
             }
 
             //destroy dummy when player missile hit

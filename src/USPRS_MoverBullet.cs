@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Launched once, then destroyed on its first trigger contact of any tag or after Lifetime seconds.
+/// Launched once. A Player it touches loses damage health; it is destroyed on its first trigger
+/// contact of any tag or after Lifetime seconds.
 /// </summary>
 public class USPRS_MoverBullet : MonoBehaviour
 {
@@ -22,6 +23,7 @@ public class USPRS_MoverBullet : MonoBehaviour
     {
         if (other.transform.CompareTag("Player"))
         {
+            USPRS_GameManager.instance.ReducePlayerHealth(damage);
         }
 
 

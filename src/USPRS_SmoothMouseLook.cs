@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
+
+/// <summary>
+/// Turns the camera by the swipe axes while enabled (aim mode): HorizontalSwipe turns it, and
+/// VerticalSwipe, inverted, pitches it within minimumY and maximumY.
+/// </summary>
+public class USPRS_SmoothMouseLook : MonoBehaviour
+{
+    public float sensitivity = 0.2f;
+    public float smoothing = 10f;
+    public float minimumY = -30f, maximumY = 30f;
+
+    private float rotationX, rotationY;
+
+    void OnEnable()
+    {
+        // Starts from the current facing so the camera does not snap.
+        rotationX = transform.eulerAngles.y;
+        rotationY = 0;
+    }
+
+    void Update()
+    {
+        rotationX += CrossPlatformInputManager.GetAxis("HorizontalSwipe") * sensitivity;
+        rotationY += CrossPlatformInputManager.GetAxis("VerticalSwipe") * -1 * sensitivity;
+        rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
+        transform.rotation = Quaternion.Euler(
+            Mathf.LerpAngle(transform.eulerAngles.x, rotationY, smoothing * Time.deltaTime),
+            Mathf.LerpAngle(transform.eulerAngles.y, rotationX, smoothing * Time.deltaTime), 0);
+    }
+}
