@@ -44,8 +44,14 @@ public class PPTRT_GameManager : MonoBehaviour
 		if(parked == spots)
 		{
 			winScreen.SetActive(true);
+			// Missing or zero means one unlocked level, as PPTRT_LevelSelection reads it.
+			int unlocked = PlayerPrefs.GetInt("PPTRT_UnlockLevels");
+			if(unlocked == 0)
+			{
+				unlocked = 1;
+			}
 			// Only the highest unlocked level unlocks another, and only if one exists.
-			if(PlayerPrefs.GetInt("PPTRT_UnlockLevels") == levelNumber && levelNumber < levels.Length)
+			if(unlocked == levelNumber && levelNumber < levels.Length)
 			{
 				PlayerPrefs.SetInt("PPTRT_UnlockLevels", levelNumber + 1);
 			}
