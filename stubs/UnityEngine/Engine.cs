@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static void SetFloat (string key, float value) { values [key] = value; }
 		public static string GetString (string key, string defaultValue = "") { return values.TryGetValue (key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetString (string key, string value) { values [key] = value; }
-		public static bool HasKey (string key) { return values.ContainsKey (key); }
 		public static void Save () { }
 		public static void DeleteAll () { values.Clear (); }
 	}

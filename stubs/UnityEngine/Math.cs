@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
-		public override string ToString () { return "(" + x.ToString ("0.00") + ", " + y.ToString ("0.00") + ", " + z.ToString ("0.00") + ")"; }
 	}
 
 	public struct Quaternion
@@ -43,8 +42,6 @@ namespace UnityEngine
 			var qz = new Quaternion (0f, 0f, (float)System.Math.Sin (hz), (float)System.Math.Cos (hz));
 			return qy * qx * qz;
 		}
-
-		public static Quaternion Euler (Vector3 v) { return Euler (v.x, v.y, v.z); }
 
 		public static Quaternion Inverse (Quaternion q) { return new Quaternion (-q.x, -q.y, -q.z, q.w); }
 

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static bool operator != (Object a, Object b) { return !(a == b); }
 		public override bool Equals (object other) { return ReferenceEquals (this, other) || (other == null && destroyed); }
 		public override int GetHashCode () { return base.GetHashCode (); }
-		public override string ToString () { return name; }
 
 		internal Object CloneObject () { return (Object)MemberwiseClone (); }
 
@@ -128,8 +127,6 @@ namespace UnityEngine
 		}
 
 		public void CancelInvoke (string methodName) { PlayerLoop.invokes.RemoveAll (p => p.owner == this && p.method == methodName); }
-		public void CancelInvoke () { PlayerLoop.invokes.RemoveAll (p => p.owner == this); }
-		public bool IsInvoking (string methodName) { return PlayerLoop.invokes.Exists (p => p.owner == this && p.method == methodName); }
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{

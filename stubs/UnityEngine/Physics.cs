@@ -65,7 +65,6 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Collider collider;
-		public float distance;
 	}
 
 	public static class Physics
@@ -86,7 +85,7 @@ namespace UnityEngine
 					float t = along - half >= 0f ? along - half : along + half;
 					if (t < 0f || t >= best) continue;
 					best = t;
-					hitInfo = new RaycastHit { point = origin + d * t, collider = c, distance = t };
+					hitInfo = new RaycastHit { point = origin + d * t, collider = c };
 				}
 			return best < float.MaxValue;
 		}
