@@ -25,7 +25,6 @@ public class PRT2_GameManager : MonoBehaviour
 
 	int objCount;
 	bool loseOnce = true;
-	bool checkOnce = true;
 
 	void Awake ()
 	{
@@ -73,21 +72,17 @@ public class PRT2_GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A killed enemy is destroyed within 0.5 s, so the objective is checked 1 s after the first
-	/// report; later reports in that second share the check.
+	/// A killed enemy leaves its objective soon after the report, so every report restarts the one
+	/// check, which runs 1 s after the last kill.
 	/// </summary>
 	public void WaitUpdateSubObj ()
 	{
-		if (checkOnce)
-		{
-			checkOnce = false;
-			Invoke ("CheckSubObjective", 1f);
-		}
+		CancelInvoke ("CheckSubObjective");
+		Invoke ("CheckSubObjective", 1f);
 	}
 
 	void CheckSubObjective ()
 	{
-		checkOnce = true;
 		// The objective's enemies are its children.
 		if (objCount < levelStats.objectives.Length && levelStats.objectives [objCount].childCount == 0)
 		{

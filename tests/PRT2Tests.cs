@@ -206,6 +206,9 @@ public class PRT2Tests : SceneTest
 		var e = Enemy<PRT2_EnemyDamage> (Objective (0), 0, 5);
 		e.mainCanvas = e.transform.GetChild (0).gameObject;
 		e.healthSlider = e.GetComponent<Slider> ();
+		var e2 = Enemy<PRT2_EnemyDamage> (Objective (0), 0, 5);
+		e2.mainCanvas = e2.transform.GetChild (0).gameObject;
+		e2.healthSlider = e2.GetComponent<Slider> ();
 		var h = Enemy<PRT2_EnemyHeliShooter> (Objective (0), 0, 5);
 		h.mainCanvas = h.transform.GetChild (0).gameObject;
 		h.healthSlider = h.GetComponent<Slider> ();
@@ -214,6 +217,9 @@ public class PRT2Tests : SceneTest
 		e.ReduceEnemyHealth (100);
 		Run (1.2f);
 		Assert.False (Objective (1).gameObject.activeSelf);
+		// The last kill comes 0.6 s after the one before it.
+		e2.ReduceEnemyHealth (100);
+		Run (0.6f);
 		h.ReduceEnemyHeliHealth (100);
 		Run (1.2f);
 		Assert.True (Objective (1).gameObject.activeSelf);
