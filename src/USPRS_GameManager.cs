@@ -70,6 +70,15 @@ public class USPRS_GameManager : MonoBehaviour
         {
             objCount++;
             objectives[objCount].gameObject.SetActive(true);
+            // The objective brings its vehicle; the one left behind stays where it is.
+            if (levelStats.updateVehicle)
+            {
+                if (activePlayer == player)
+                    player.SetActive(false);
+                activePlayer = levelStats.objVehicles[objCount].gameObject;
+                activePlayer.SetActive(true);
+                FollowActivePlayer();
+            }
         }
         else
         {
@@ -170,8 +179,12 @@ public class USPRS_GameManager : MonoBehaviour
         activePlayer.SetActive(false);
         nextForm.SetActive(true);
         activePlayer = nextForm;
+        FollowActivePlayer();
+    }
 
-        // The camera target is picked as SmoothFollow.Start picks it.
+    // The camera target is picked as SmoothFollow.Start picks it.
+    void FollowActivePlayer()
+    {
         if (activePlayer.GetComponent<USPRS_PlayerController>())
             cameraFollow.target = activePlayer.GetComponent<USPRS_PlayerController>().dummyUperRotation.GetChild(0);
         else if (activePlayer.GetComponent<USPRS_ShipMovement>())

@@ -306,7 +306,12 @@ public class USPRSTests : SceneTest
 	[Fact]
 	public void ParkedCarsLoadOntoTheTruck ()
 	{
-		lv.loadVehicle = true;
+		lv.loadVehicle = lv.updateVehicle = true;
+		var car2 = Off ("Ford");
+		car2.tag = "Player";
+		car2.AddComponent<Rigidbody> ();
+		car2.AddComponent<RCC_CarControllerV3> ();
+		lv.objVehicles = new [] { car.transform, car2.transform };
 		var a = Add<USPRS_CheckParkingSpot> ("A");
 		a.transform.position = new Vector3 (5, 0, 0);
 		var b = Add<USPRS_CheckParkingSpot> ("B");
@@ -325,9 +330,11 @@ public class USPRSTests : SceneTest
 		Assert.False (car.GetComponent<USPRS_VehicleSoundController> ().directionalArrow.activeSelf);
 		Run (0.6f);
 		Assert.Equal (1, gm.objCount);
-		Assert.True (gm.dummyTruck.activeSelf);
-		b.SendMessage ("OnTriggerEnter", c);
+		Assert.True (gm.dummyTruck.activeSelf && car2.activeSelf);
+		Assert.Same (car2.transform, gm.cameraFollow.target);
+		b.SendMessage ("OnTriggerEnter", car2.AddComponent<Collider> ());
 		Run (2.7f);
+		Assert.True (car2.transform.parent == gm.dummyTruck.transform && car.transform.position.x == 5);
 		Assert.False (gm.dummyTruck.activeSelf);
 		Assert.True (win.activeSelf);
 	}
