@@ -3,7 +3,8 @@ using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// Turns the camera by the swipe axes while enabled (aim mode): HorizontalSwipe turns it, and
-/// VerticalSwipe, inverted, pitches it within minimumY and maximumY.
+/// VerticalSwipe, inverted, pitches it within minimumY and maximumY. It starts from the camera's
+/// facing in the first frame after it is enabled, once aim mode has placed the camera.
 /// </summary>
 public class USPRS_SmoothMouseLook : MonoBehaviour
 {
@@ -12,16 +13,22 @@ public class USPRS_SmoothMouseLook : MonoBehaviour
     public float minimumY = -30f, maximumY = 30f;
 
     private float rotationX, rotationY;
+    private bool started;
 
     void OnEnable()
     {
-        // Starts from the current facing so the camera does not snap.
-        rotationX = transform.eulerAngles.y;
-        rotationY = 0;
+        started = false;
     }
 
     void Update()
     {
+        if (!started)
+        {
+            // Starts from the current facing so the camera does not snap.
+            started = true;
+            rotationX = transform.eulerAngles.y;
+            rotationY = 0;
+        }
         rotationX += CrossPlatformInputManager.GetAxis("HorizontalSwipe") * sensitivity;
         rotationY += CrossPlatformInputManager.GetAxis("VerticalSwipe") * -1 * sensitivity;
         rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);

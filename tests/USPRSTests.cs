@@ -231,6 +231,13 @@ public class USPRSTests : SceneTest
 		Run (0.04f);
 		Assert.True (gm.cameraFollow.enabled);
 		Assert.False (look.enabled || pc.crossHair.activeSelf || pc.missileButton.activeSelf || pc.bullets.isPlaying);
+		// Aim mode while the follow camera lags behind a turn keeps the robot's facing.
+		gm.cameraFollow.rotationDamping = 3;
+		robot.transform.rotation = Quaternion.Euler (0, 150, 0);
+		Run (0.4f);
+		pc.ActivateShootingMode ();
+		Run (1);
+		Assert.Equal (150, robot.transform.eulerAngles.y, 0.1f);
 	}
 
 	[Fact]
