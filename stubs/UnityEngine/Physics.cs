@@ -69,7 +69,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// The nearest enabled collider of an active object that the ray meets.
+		// The nearest enabled collider of an active object that the ray meets; as in Unity, a
+		// collider whose shape contains the origin is skipped.
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit ();
@@ -80,9 +81,9 @@ namespace UnityEngine
 					Vector3 toCentre = g.transform.position - origin;
 					float along = Vector3.Dot (toCentre, d);
 					float side = toCentre.sqrMagnitude - along * along;
-					if (side > c.reach * c.reach) continue;
+					if (side > c.reach * c.reach || toCentre.sqrMagnitude < c.reach * c.reach) continue;
 					float half = (float)System.Math.Sqrt (c.reach * c.reach - side);
-					float t = along - half >= 0f ? along - half : along + half;
+					float t = along - half;
 					if (t < 0f || t >= best) continue;
 					best = t;
 					hitInfo = new RaycastHit { point = origin + d * t, collider = c };
