@@ -13,19 +13,19 @@ public class USPRS_SmoothMouseLook : MonoBehaviour
     public float minimumY = -30f, maximumY = 30f;
 
     private float rotationX, rotationY;
-    private bool started;
+    private bool lookStarted;
 
     void OnEnable()
     {
-        started = false;
+        lookStarted = false;
     }
 
     void Update()
     {
-        if (!started)
+        if (!lookStarted)
         {
             // Starts from the current facing so the camera does not snap.
-            started = true;
+            lookStarted = true;
             rotationX = transform.eulerAngles.y;
             rotationY = 0;
         }
