@@ -41,6 +41,7 @@ public class DLCButton1 : MonoBehaviour
 	private float progressSliderValue;
 
 	private bool checkIsFileDownloaded;
+	private bool checkIsDownloadFailed;
   private bool checkIsDownloading;
   private bool firstTime;
 	public Text LoadingText;
@@ -121,6 +122,11 @@ public class DLCButton1 : MonoBehaviour
             firstTime = true;
 
         }
+		if (checkIsDownloadFailed)
+		{
+			checkIsDownloadFailed = false;
+			StopDownload();
+		}
 
 	}
 
@@ -214,12 +220,18 @@ public class DLCButton1 : MonoBehaviour
 		System.Net.WebRequest req = System.Net.WebRequest.Create(dlcUrl);
 		req.Method = "HEAD";
 
+		try {
 		using (System.Net.WebResponse resp = req.GetResponse())
 		{
 			string ContentLengthString = resp.Headers.Get("Content-Length");
 			var size = Math.Round((Convert.ToDouble(ContentLengthString) / 1024.0f)/1024.0f,2);
 			PlayerPrefs.SetString(string.Empty + dlcUrl , ContentLengthString);
 
+		}
+		} catch (System.Net.WebException) {
+			checkIsDownloading = false;
+			StopDownload();
+			return;
 		}
 		using (System.Net.WebClient client = new System.Net.WebClient())
 		{			
@@ -233,7 +245,8 @@ public class DLCButton1 : MonoBehaviour
 			client.DownloadFileCompleted += (sender, e) =>
 			{
 				    client.Dispose();
-                    checkIsFileDownloaded = true;
+                    checkIsFileDownloaded = e.Error == null && !e.Cancelled;
+                    checkIsDownloadFailed = !checkIsFileDownloaded;
                     checkIsDownloading = false;
 			};
 

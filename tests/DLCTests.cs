@@ -22,6 +22,7 @@ public class DLCTests : SceneTest, System.IDisposable
 	}
 
 	// Serves an 8 KB bundle on a free local port: HEAD gives its length, GET sends it in two halves.
+	// The first request fails and the first GET breaks off after its first half.
 	string Serve ()
 	{
 		var tcp = new TcpListener (IPAddress.Loopback, 0);
@@ -34,11 +35,17 @@ public class DLCTests : SceneTest, System.IDisposable
 			while (true) {
 				HttpListenerContext c = http.GetContext ();
 				requests++;
+				if (requests == 1)
+					c.Response.StatusCode = 500;
 				c.Response.ContentLength64 = 8192;
 				if (c.Request.HttpMethod == "GET") {
 					c.Response.OutputStream.Write (new byte [4096]);
 					c.Response.OutputStream.Flush ();
 					Thread.Sleep (300);
+					if (requests == 3) {
+						c.Response.Abort ();
+						continue;
+					}
 					c.Response.OutputStream.Write (new byte [4096]);
 				}
 				c.Response.Close ();
@@ -80,6 +87,15 @@ public class DLCTests : SceneTest, System.IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		// The client's events go to the thread pool, not to the test runner's threads.
 		SynchronizationContext.SetSynchronizationContext (null);
+		// A failed size request or download leaves the button to download again.
+		for (int i = 0; i < 2; i++) {
+			button.onClick.Invoke ();
+			for (int j = 0; j < 300 && dlc.loading.activeSelf; j++) {
+				Thread.Sleep (10);
+				Run (0.02f);
+			}
+			Assert.True (PlayerPrefs.GetInt ("PPTRT") == 0 && image.sprite == dlc.downloadImage);
+		}
 		button.onClick.Invoke ();
 		var shown = new List<float> ();
 		for (int i = 0; i < 300 && PlayerPrefs.GetInt ("PPTRT") == 0; i++) {
@@ -97,6 +113,6 @@ public class DLCTests : SceneTest, System.IDisposable
 		button.onClick.Invoke ();
 		Run (0.04f);
 		Assert.Equal ("PPTRT_MainMenu", SceneManager.GetActiveScene ().name);
-		Assert.Equal (2, requests);
+		Assert.Equal (5, requests);
 	}
 }
