@@ -10,14 +10,16 @@ public class PRT2_EnemyDamage : MonoBehaviour {
 	public GameObject blast;
 	public bool useBlastOnDeath;
 
+	bool dead;
+
 	public void ReduceEnemyHealth (float damage) {
 
 		enemyHealth -= damage;
 		healthSlider.value = enemyHealth;
 
-		// Any hit landing before the 0.5 s destruction finds health at zero and runs this block
-		// again.
-		if (enemyHealth <= 0) {
+		// The dead flag keeps later hits from repeating the death handling.
+		if (enemyHealth <= 0 && !dead) {
+			dead = true;
 			enemyHealth = 0;
 			mainCanvas.SetActive (false);
 

@@ -57,7 +57,7 @@ public class PRT2_EnemyHeliShooter : MonoBehaviour {
 			isInRange = false;
 		}
 
-		if (isInRange) {
+		if (isInRange && !dead) {
 			FireMissile ();
 		}
 	}
@@ -87,7 +87,7 @@ public class PRT2_EnemyHeliShooter : MonoBehaviour {
 	public void ReduceEnemyHeliHealth (float damage) {
 		heliHealth -= damage;
 		healthSlider.value = heliHealth;
-		if (heliHealth <= 0) {
+		if (heliHealth <= 0 && !dead) {
 			dead = true;
 			heliHealth = 0;
 

@@ -11,6 +11,8 @@ public class USPRS_EnemyDamage : MonoBehaviour
     public GameObject blast;
     public bool useBlastOnDeath;
 
+    private bool dead;
+
     /// <summary>
     /// The slider gets the value before it is clamped to zero. At zero or below, the canvas and
     /// radar icon are hidden and the object is removed 0.5 s later.
@@ -19,8 +21,9 @@ public class USPRS_EnemyDamage : MonoBehaviour
     {
         enemyHealth -= damage;
         healthSlider.value = enemyHealth;
-        if (enemyHealth <= 0)
+        if (enemyHealth <= 0 && !dead)
         {
+            dead = true;
             enemyHealth = 0;
             mainCanvas.SetActive(false);
             if (useBlastOnDeath == true)

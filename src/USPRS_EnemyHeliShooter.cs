@@ -73,7 +73,7 @@ public class USPRS_EnemyHeliShooter : MonoBehaviour
             isInRange = false;
         }
 
-        if (isInRange)
+        if (isInRange && !dead)
         {
             FireMissile();
         }
@@ -114,7 +114,7 @@ public class USPRS_EnemyHeliShooter : MonoBehaviour
         healthSlider.value = heliHealth;
 
         // Health is clamped to zero only after the slider has been updated.
-        if (heliHealth <= 0)
+        if (heliHealth <= 0 && !dead)
         {
             dead = true;
             heliHealth = 0;

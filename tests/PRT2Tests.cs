@@ -213,15 +213,24 @@ public class PRT2Tests : SceneTest
 		h.mainCanvas = h.transform.GetChild (0).gameObject;
 		h.healthSlider = h.GetComponent<Slider> ();
 		var g = Gunner (Objective (1), 0);
+		e2.useBlastOnDeath = h.useBlastOnDeath = true;
+		e2.blast = h.blast = PlayerLoop.Prefab ("Blast");
+		e2.blast.AddComponent<Probe> ();
 		Run (0.1f);
 		e.ReduceEnemyHealth (100);
 		Run (1.2f);
 		Assert.False (Objective (1).gameObject.activeSelf);
-		// The last kill comes 0.6 s after the one before it.
+		// The last kill comes 0.6 s after the one before it; a second hit on the dying gives no
+		// second blast.
+		e2.ReduceEnemyHealth (100);
 		e2.ReduceEnemyHealth (100);
 		Run (0.6f);
 		h.ReduceEnemyHeliHealth (100);
-		Run (1.2f);
+		h.ReduceEnemyHeliHealth (100);
+		Run (0.1f);
+		Assert.Equal (2, Probe.n);
+		Probe.n = 0;
+		Run (1.1f);
 		Assert.True (Objective (1).gameObject.activeSelf);
 		Assert.Equal (1, Probe.n);
 		player.transform.position = new Vector3 (0, 0, -30);
