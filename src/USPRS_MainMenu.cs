@@ -32,7 +32,6 @@ public class USPRS_MainMenu : MonoBehaviour {
 		// PrevPage calls CheckArrows.
 		pageNum = 0;
 		levelPages.GetChild(pageNum).gameObject.SetActive(true);
-		EnableLevelSelectionScreen();
 		GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start,"USPRS2_MainMenu");
 
 	}

@@ -50,6 +50,8 @@ public class MenuTests : SceneTest
 		PlayerPrefs.SetFloat ("USPRS2_LevelStarReward0", 0.6f);
 		Menu (3);
 		Run (0.02f);
+		Assert.True (menu.mainMenuScreens [0].activeSelf && robot.activeSelf);
+		menu.EnableLevelSelectionScreen ();
 		Assert.Equal ("POINTS: 40", menu.rewardTxt.text);
 		Assert.Equal (new [] { true, true, false }, menu.levelBtns.Select (b => b.GetComponent<Button> ().interactable));
 		Assert.Equal (2, Stars (0));
@@ -102,6 +104,7 @@ public class MenuTests : SceneTest
 		PlayerPrefs.SetInt ("USPRS2_UnlockedLevels", 4);
 		Menu (5);
 		Run (0.02f);
+		menu.EnableLevelSelectionScreen ();
 		Assert.Equal (new [] { 3, 2, 1, 0, 0 }, Enumerable.Range (0, 5).Select (Stars));
 	}
 }

@@ -179,6 +179,7 @@ public class USPRSTests : SceneTest
 		b1.interactable = false;
 		menu.levelBtns = new [] { b0.gameObject, b1.gameObject };
 		Run (0.1f);
+		menu.EnableLevelSelectionScreen ();
 		Assert.Equal ("POINTS: 50", menu.rewardTxt.text);
 		Assert.True (b1.interactable && b0.transform.GetChild (2).gameObject.activeSelf);
 	}
