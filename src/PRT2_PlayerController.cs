@@ -25,6 +25,7 @@ public class PRT2_PlayerController : MonoBehaviour
 	private float nextFireTimeSound;
 	private bool shootingMode;
 	private bool groundShooting;
+	private bool missilePressed;
 
 	private float tempX, tempY, orbitX, orbitY;
 	public float maxOrbitY = 80f, minOrbitY = -20f, lerpSmoothing = 0.2f,touchSmoothing = 0.02f,fireRate = 5.0f,missileRate = 2.0f,camShakeBackSpeed,fireRateSound = 0.2f;
@@ -84,12 +85,13 @@ public class PRT2_PlayerController : MonoBehaviour
 
 		// nextFireTime ends at launch time plus missileRate, and the check adds missileRate again.
 		// Launches are therefore at least 2 × missileRate apart, which is 4 s with the default.
-		if(CrossPlatformInputManager.GetButtonDown("FireMissile") && Time.time > nextFireTime + missileRate)
+		if(missilePressed && Time.time > nextFireTime + missileRate)
 		{
 			nextFireTime = Time.time;
 			Instantiate(missile,bulletSpawnPoint.position,bulletSpawnPoint.rotation);
 			nextFireTime += missileRate;
 		}
+		missilePressed = false;
 
 		// The same doubling applies here: the sound restarts at most every 2 × fireRateSound,
 		// which is 0.4 s by default.
@@ -113,6 +115,13 @@ public class PRT2_PlayerController : MonoBehaviour
 		TouchSwipes();
 	}
 		
+
+	// A press shows in one frame only, which may run no physics step; it waits here for the next.
+	void Update()
+	{
+		if(CrossPlatformInputManager.GetButtonDown("FireMissile"))
+			missilePressed = true;
+	}
 
 	void LateUpdate()
 	{
