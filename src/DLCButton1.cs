@@ -240,7 +240,7 @@ public class DLCButton1 : MonoBehaviour
 				progressSliderValue = e.ProgressPercentage /100f;
 				percenTage = e.ProgressPercentage;
 				downloadingSpeedValue = System.Math.Round(e.BytesReceived / 1024f / sw.Elapsed.TotalSeconds, 1);
-				DownloadedValue = System.Math.Round((double)(e.BytesReceived/1024.0f/1024.0f),1);
+				DownloadedValue = System.Math.Round(e.BytesReceived/1024.0f/1024.0f,1);
 			};    
 			client.DownloadFileCompleted += (sender, e) =>
 			{

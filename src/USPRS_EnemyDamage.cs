@@ -28,7 +28,7 @@ public class USPRS_EnemyDamage : MonoBehaviour
             mainCanvas.SetActive(false);
             if (useBlastOnDeath == true)
             {
-                var hit = (GameObject)Instantiate(blast, transform.position, transform.rotation);
+                var hit = Instantiate(blast, transform.position, transform.rotation);
                 Destroy(hit, 2f);
             }
             GetComponent<bl_MiniMapItem>().HideItem();

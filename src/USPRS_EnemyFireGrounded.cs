@@ -197,7 +197,7 @@ public class USPRS_EnemyFireGrounded : MonoBehaviour
 
             if (useBlastOnDeath)
             {
-                var hit = (GameObject)Instantiate(blast, transform.position, transform.rotation);
+                var hit = Instantiate(blast, transform.position, transform.rotation);
                 Destroy(hit, 2f);
             }
 

@@ -123,7 +123,7 @@ public class USPRS_EnemyHeliShooter : MonoBehaviour
 
             if (useBlastOnDeath == true)
             {
-                var hit = (GameObject)Instantiate(blast, transform.position, transform.rotation);
+                var hit = Instantiate(blast, transform.position, transform.rotation);
                 Destroy(hit, 2f);
             }
 

@@ -152,7 +152,7 @@ public class USPRS_TriggerDetector : MonoBehaviour {
     /// </summary>
     void Blast()
     {
-        GameObject blastTemp = Instantiate(blast, transform.position, transform.rotation) as GameObject;
+        GameObject blastTemp = Instantiate(blast, transform.position, transform.rotation);
         Destroy(blastTemp, 1f);
         if (GetComponent<AeroplaneController>())
         {
