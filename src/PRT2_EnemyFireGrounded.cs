@@ -55,7 +55,7 @@ public class PRT2_EnemyFireGrounded : MonoBehaviour {
 			return;
 		}
 
-		mainCanvas.transform.transform.LookAt (target);
+		mainCanvas.transform.LookAt (target);
 
 		playerPos = (target.position - transform.position);
 

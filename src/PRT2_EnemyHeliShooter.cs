@@ -42,7 +42,7 @@ public class PRT2_EnemyHeliShooter : MonoBehaviour {
 	void FixedUpdate () {
 		target = PRT2_GameManager.instance.activePlayer.transform;
 		transform.GetChild (0).LookAt(target);
-		mainCanvas.transform.transform.LookAt (target);
+		mainCanvas.transform.LookAt (target);
 		playerPos = (target.position - transform.position);
 	}
 

@@ -74,7 +74,7 @@ public class USPRS_EnemyFireGrounded : MonoBehaviour
 
 
         //look towards player, rotate on x axis, y axis fixed
-        mainCanvas.transform.transform.LookAt(target);
+        mainCanvas.transform.LookAt(target);
 
         //calc player distance to enemy
         playerPos = target.position - transform.position;

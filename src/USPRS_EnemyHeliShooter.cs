@@ -49,7 +49,7 @@ public class USPRS_EnemyHeliShooter : MonoBehaviour
         transform.GetChild(0).LookAt(target);
         
         //look towards player, rotate on x axis, y axis fixed
-        mainCanvas.transform.transform.LookAt(target);
+        mainCanvas.transform.LookAt(target);
 
         // This is written in FixedUpdate but read in Update, so the range check can trail by one
         // physics step.

@@ -156,7 +156,7 @@ public class USPRS_TriggerDetector : MonoBehaviour {
         Destroy(blastTemp, 1f);
         if (GetComponent<AeroplaneController>())
         {
-            Instantiate(destroyedPlane, transform.position, transform.transform.rotation);
+            Instantiate(destroyedPlane, transform.position, transform.rotation);
         }
         rb.isKinematic = true;
         GetComponent<AudioSource>().enabled = false;
