@@ -188,8 +188,7 @@ public class DLCButton1 : MonoBehaviour
 			}
 			string filename = string.Empty;
 			if (isDropBox) {
-				string url = dlcUrl;
-				string[] tokens = url.Split (new string[]{ "?" }, StringSplitOptions.None);
+				string[] tokens = dlcUrl.Split (new string[]{ "?" }, StringSplitOptions.None);
 				filename = Path.GetFileNameWithoutExtension (tokens [0]);
 			}else{
 				
@@ -225,7 +224,7 @@ public class DLCButton1 : MonoBehaviour
 		{
 			string ContentLengthString = resp.Headers.Get("Content-Length");
 			var size = Math.Round((Convert.ToDouble(ContentLengthString) / 1024.0f)/1024.0f,2);
-			PlayerPrefs.SetString(string.Empty + dlcUrl , ContentLengthString);
+			PlayerPrefs.SetString(dlcUrl , ContentLengthString);
 
 		}
 		} catch (System.Net.WebException) {
@@ -259,8 +258,7 @@ public class DLCButton1 : MonoBehaviour
 	public string getFilePath(){
 		string fileName = string.Empty;
 		if (isDropBox) {
-			string url = dlcUrl;
-			string[] tokens = url.Split (new string[]{ "?" }, StringSplitOptions.None);
+			string[] tokens = dlcUrl.Split (new string[]{ "?" }, StringSplitOptions.None);
 			fileName = Path.GetFileNameWithoutExtension (tokens [0]);
 			filePath = dlcPath + Path.GetFileName(fileName);
 			return filePath;
@@ -271,10 +269,10 @@ public class DLCButton1 : MonoBehaviour
 	}
 
 	bool checkFileSize(){
-		long fileSize = long.Parse(PlayerPrefs.GetString(string.Empty + dlcUrl));
+		long fileSize = long.Parse(PlayerPrefs.GetString(dlcUrl));
 		if (File.Exists (filePath)) {
 			long size = new FileInfo(filePath).Length;
-			print("the size " + PlayerPrefs.GetString(string.Empty + dlcUrl) +" and size  " + size);
+			print("the size " + PlayerPrefs.GetString(dlcUrl) +" and size  " + size);
 			if (fileSize.Equals(size)) {
                 return true;
 
