@@ -344,21 +344,20 @@ public class PRT2_UIManager : MonoBehaviour
 	IEnumerator Typer (string instruction, Text textBox)
 	{
 		yield return new WaitForSeconds (0.04f);
-		string instructions = instruction;
 		int alphabetCount = 0;
 
 		// Characters are appended to the box's current text, one every 0.04 s, so 100 characters
 		// take about 4 s.
-		while (alphabetCount < instructions.Length)
+		while (alphabetCount < instruction.Length)
 		{
 
-			char characters = instructions [alphabetCount];
+			char character = instruction [alphabetCount];
 
 			// The text box needs its own AudioSource; its clip restarts for each character.
 			textBox.GetComponent<AudioSource> ().Play ();
 
 
-			textBox.text += characters;
+			textBox.text += character;
 
 			yield return new WaitForSeconds (0.04f);
 			alphabetCount++;
