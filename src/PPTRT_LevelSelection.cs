@@ -50,13 +50,13 @@ public class PPTRT_LevelSelection : MonoBehaviour
 			if(asyncLevelLoad != null && asyncLevelLoad.progress >= 0.9f && callOnce ==true)
 			{	
 				callOnce = false;
-				HideNavtiveAdd();
+				ActivateLoadedLevel();
 			}
 		}catch(System.NullReferenceException){
 			Debug.Log("Async not loaded!");
 		}
 	}
-	void HideNavtiveAdd()
+	void ActivateLoadedLevel()
 	{		
 		asyncLevelLoad.allowSceneActivation = true;
 	}
