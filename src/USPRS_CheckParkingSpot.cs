@@ -58,7 +58,7 @@ public class USPRS_CheckParkingSpot : MonoBehaviour
                 // the truck's facing.
                 USPRS_GameManager.instance.activePlayer.transform.SetParent(USPRS_GameManager.instance.dummyTruck.transform);
                 USPRS_GameManager.instance.activePlayer.transform.position = transform.position;
-                USPRS_GameManager.instance.activePlayer.transform.localRotation = Quaternion.Euler(0f,0f,0f);
+                USPRS_GameManager.instance.activePlayer.transform.localRotation = Quaternion.identity;
             }
             if (USPRS_GameManager.instance.activePlayer.GetComponent<USPRS_VehicleSoundController>() != null)
             {
